@@ -113,9 +113,10 @@ namespace WELVIZO
 
             float timeSinceStartup = Time.realtimeSinceStartup;
 
-            // The name and stamp are built from the moment the game started, not the current time.
-            // Messages from one run share a file name.
+            // The name is built from the moment the game started, so messages from one run share a
+            // file name. Each line is stamped with the current time.
             DateTime timeStarted = DateTime.Now.AddSeconds(-timeSinceStartup);
+            DateTime timeNow = DateTime.Now;
 
             // Date and time parts are not zero-padded. A run started at hour 9, minute 7, second 3
             // ends its name in "__9-7-3.log".
@@ -126,12 +127,12 @@ namespace WELVIZO
                                               + timeStarted.Hour + "-" + timeStarted.Minute + "-" + timeStarted.Second
                                               + ".log";
 
-            string timeStamp = "[" + timeStarted.Year + "."
-                                    + timeStarted.Month + "."
-                                    + timeStarted.Day + " :: "
-                                    + timeStarted.Hour + "."
-                                    + timeStarted.Minute + "."
-                                    + timeStarted.Second + ":" + timeStarted.Millisecond + "] ";
+            string timeStamp = "[" + timeNow.Year + "."
+                                    + timeNow.Month + "."
+                                    + timeNow.Day + " :: "
+                                    + timeNow.Hour + "."
+                                    + timeNow.Minute + "."
+                                    + timeNow.Second + ":" + timeNow.Millisecond + "] ";
 
             // CreateDirectory runs only when the folder is missing, on the first write of a fresh
             // install.
