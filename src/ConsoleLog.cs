@@ -113,19 +113,22 @@ namespace WELVIZO
 
             float timeSinceStartup = Time.realtimeSinceStartup;
 
-            // The name is built from the moment the game started, so messages from one run share a
-            // file name. Each line is stamped with the current time.
+            // The name is built once, on the first message, from the moment the game started, so
+            // messages from one run share a file name. Each line is stamped with the current time.
             DateTime timeStarted = DateTime.Now.AddSeconds(-timeSinceStartup);
             DateTime timeNow = DateTime.Now;
 
             // Date and time parts are not zero-padded. A run started at hour 9, minute 7, second 3
             // ends its name in "__9-7-3.log".
-            LogName = Application.productName + "_"
-                                              + Application.companyName + "__"
-                                              + timeStarted.Day + "-" + timeStarted.Month + "-" + timeStarted.Year
-                                              + "__"
-                                              + timeStarted.Hour + "-" + timeStarted.Minute + "-" + timeStarted.Second
-                                              + ".log";
+            if (LogName == "")
+            {
+                LogName = Application.productName + "_"
+                                                  + Application.companyName + "__"
+                                                  + timeStarted.Day + "-" + timeStarted.Month + "-" + timeStarted.Year
+                                                  + "__"
+                                                  + timeStarted.Hour + "-" + timeStarted.Minute + "-" + timeStarted.Second
+                                                  + ".log";
+            }
 
             string timeStamp = "[" + timeNow.Year + "."
                                     + timeNow.Month + "."

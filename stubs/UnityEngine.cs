@@ -15,7 +15,7 @@ namespace UnityEngine
     public static class Time
     {
         // One clock, started once, when Time is first used, which stands for the program's start:
-        // every message of a run works out the same start moment from it.
+        // the logger works out the run's start moment from it.
         private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         public static float realtimeSinceStartup
