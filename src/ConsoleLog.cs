@@ -48,11 +48,11 @@ namespace WELVIZO
             {
                 if (isIncludingStackTrack)
                 {
-                    LogErrorToFile(logType.ErrorPrefix(false) + message + Environment.NewLine + Environment.StackTrace);
+                    LogToFile(logType.ErrorPrefix(false) + message + Environment.NewLine + Environment.StackTrace);
                 }
                 else
                 {
-                    LogErrorToFile(logType.ErrorPrefix(false) + message);
+                    LogToFile(logType.ErrorPrefix(false) + message);
                 }
             }
 
@@ -105,7 +105,7 @@ namespace WELVIZO
         }
 
 
-        private static void LogErrorToFile(string logToPrint)
+        private static void LogToFile(string logToPrint)
         {
             // The folder sits one level above the data folder, so logs stay outside the game's
             // data.
